@@ -21,6 +21,12 @@ namespace solvevo
         internal Pathfinding Pathfinder;
         internal IWorld world;
         IRenderer renderer;
+        internal IBattleAI battleAI;
+
+        /// <summary>
+        /// characterList indices of the soldiers, kept by the battle AI as its own list.
+        /// </summary>
+        List<int> soldierIndices = new List<int>();
 
         /// <summary>
         /// Index into characterList of the player character; Update exits as soon as its Health
@@ -72,6 +78,7 @@ namespace solvevo
             playerIndex = 0;
 
             Pathfinder = new Pathfinding();
+            battleAI = new StandardBattleAI(soldierIndices, this);
             base.Initialize();
         }
 
@@ -96,7 +103,10 @@ namespace solvevo
                 // Adds at most one soldier per frame until there is one per patrol route; soldier
                 // n takes route n-1 because the player holds slot 0.
                 if (characterList.Count()-1 < world.patrolLocations.Count())
+                {
+                    soldierIndices.Add(characterList.Count());
                     characterList.Add(new BasicSoldier(this, world.patrolLocations[characterList.Count()-1]));
+                }
 
                 movement = new Vector2(0, 0);
 
@@ -115,6 +125,7 @@ namespace solvevo
 
                 }
 
+                battleAI.Update();
                 world.Update(movement);
                 
                 // Eases the camera a thirty-fifth of the remaining gap per frame; a gap of 350

@@ -59,5 +59,32 @@ namespace solvevo
                 Assert.True(exiting);
             }
         }
+    
+        /// <summary>
+        /// Reads a private field of one of the game's objects.
+        /// </summary>
+        internal static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        [Fact]
+        public void MoreThanThreeSuspiciousSoldiersRaiseTheAlert()
+        {
+            using (Game1 game = Start(10))
+            {
+                StandardBattleAI battleAI = Assert.IsType<StandardBattleAI>(game.battleAI);
+                Assert.Equal(Enumerable.Range(1, 7), Field<List<int>>(battleAI, "soldiers"));
+                List<BasicSoldier> soldiers = game.characterList.OfType<BasicSoldier>().ToList();
+                for (int i = 0; i < 3; i++)
+                    soldiers[i].suspicious = true;
+                game.RunOneFrame();
+                Assert.Equal(CombatState.peaceful, Field<CombatState>(battleAI, "combatState"));
+
+                soldiers[3].suspicious = true;
+                game.RunOneFrame();
+                Assert.Equal(CombatState.alert, Field<CombatState>(battleAI, "combatState"));
+            }
+        }
     }
 }
