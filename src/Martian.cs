@@ -336,12 +336,13 @@ namespace solvevo
             // The return value is not used here.
             controller.TertiaryAction();
             
-            // Projectiles that report an intersection are removed from the list.
+            // Projectiles that report an intersection are removed from the list; count steps back
+            // so the next one is not skipped.
             for (count = 0; count < projectiles.Count(); count++)
             {
                 projectiles[count].Update(game.world);
                 if (projectiles[count].intersected)
-                    projectiles.RemoveAt(count);
+                    projectiles.RemoveAt(count--);
             }
 
             // Pause flags are cleared each update, and the sections below set them again as
