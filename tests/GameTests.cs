@@ -133,6 +133,8 @@ namespace solvevo
                 before = Origin(game);
                 game.RunOneFrame();
                 Assert.Equal(0f, game.movement.Y);
+                // The facing has followed the cursor straight above the player.
+                Assert.Equal(MathHelper.PiOver2, player.rotation, 3);
                 Assert.Equal(before[1], game.world.worldOrigin[1]);
                 Assert.True(player.location[1] - game.world.worldOrigin[1] >= 30 + 75 - 2);
             }
@@ -254,6 +256,11 @@ namespace solvevo
                 soldier = HoldGuard(game, 375, 150, s => s.projectiles.Count > 0);
                 Assert.True(soldier.suspicious);
                 Assert.NotEmpty(soldier.projectiles);
+
+                // Turned away, it loses sight and heads for the player's last known place.
+                soldier.rotation = 0;
+                game.RunOneFrame();
+                Assert.Equal(new Vector2(750, 475), Field<List<Vector2>>(soldier, "wayPoints").Last());
             }
         }
 
