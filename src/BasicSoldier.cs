@@ -133,8 +133,8 @@ namespace solvevo
                             {                                                 // plotting a course between them.
                                 // PlotCourse takes the destination first and the start second.
                                 // Each leg starts from the last waypoint added so far, which
-                                // chains the legs together; if the first leg comes back empty,
-                                // indexing wayPoints[Count - 1] throws.
+                                // chains the legs together; while no leg has come back with a
+                                // path, the next leg starts from the soldier.
                                 List<Vector2> courseRoute = mainGame.Pathfinder.PlotCourse(patrolRoute[i + 1], start, mainGame);
 
                                 for (int j = 0; j < courseRoute.Count(); j++)
@@ -142,7 +142,8 @@ namespace solvevo
                                     wayPoints.Add(courseRoute[j]);
                                 }
 
-                                start = wayPoints[wayPoints.Count() - 1];
+                                if (wayPoints.Count() > 0)
+                                    start = wayPoints[wayPoints.Count() - 1];
                             }
                         }
                         else if (Vector2.Distance(new Vector2(location[0], location[1]), patrolRoute[patrolRoute.Count() - 1]) < 50)
@@ -158,7 +159,8 @@ namespace solvevo
                                     wayPoints.Add(courseRoute[j]);
                                 }
 
-                                start = wayPoints[wayPoints.Count() - 1];
+                                if (wayPoints.Count() > 0)
+                                    start = wayPoints[wayPoints.Count() - 1];
                             }
                         }
                     }
@@ -489,6 +491,7 @@ namespace solvevo
 
                             currentFrameTorso = 0;
                             totalFramesTorso = 35;
+                            totalFramesArm = 35;
                         }
                         else
                         {

@@ -146,6 +146,7 @@ namespace solvevo
                         if(followedWall[j].success)
                         {
                             foundPath.Add(followedWall[j]);
+                            int legsBefore = cruise.Count();
                             // The opening's cameFrom becomes the next leg, followed by six more
                             // legs that alternate axes toward the goal.
                             cruise.Add(followedWall[j].cameFrom);
@@ -173,8 +174,8 @@ namespace solvevo
                             location = foundPath[foundPath.Count() - 1].location;
                             circle.Center = location;
                             // The new staircase is kept only if its dry run ends clear. Otherwise
-                            // the opening waypoint is taken back out and the next opening is
-                            // tried.
+                            // the opening waypoint and its legs are taken back out and the next
+                            // opening is tried.
                             if (SuccessofFutureAction(cruise, location, goal, circle, mainGame))
                             {
                                 for (int k = 0; k < cruise.Count(); k++)
@@ -201,6 +202,7 @@ namespace solvevo
                             else
                             {
                                 foundPath.RemoveAt(foundPath.Count() - 1);
+                                cruise.RemoveRange(legsBefore, cruise.Count() - legsBefore);
                             }
                         }
                     }
@@ -325,9 +327,9 @@ namespace solvevo
                 }
                 if (blocked)
                 {
-                    // After a hit the circle backs off by one tenth of the whole leg, not by one
-                    // step. For example, a 200-unit leg backs off 20.
-                    circle.Center.X -= distance / 10;
+                    // After a hit the circle backs off by one tenth of the whole leg, but at least
+                    // one step. For example, a 200-unit leg backs off 20 and a 50-unit leg 10.
+                    circle.Center.X -= Math.Max(distance / 10, 10);
                     success = false;
                     break;
                 }
@@ -366,7 +368,7 @@ namespace solvevo
                 }
                 if (blocked)
                 {
-                    circle.Center.X += distance / 10;
+                    circle.Center.X += Math.Max(distance / 10, 10);
                     success = false;
                     break;
                 }
@@ -403,7 +405,7 @@ namespace solvevo
                 }
                 if (blocked)
                 {
-                    circle.Center.Y += distance / 10;
+                    circle.Center.Y += Math.Max(distance / 10, 10);
                     success = false;
                     break;
                 }
@@ -440,7 +442,7 @@ namespace solvevo
                 }
                 if (blocked)
                 {
-                    circle.Center.Y -= distance / 10;
+                    circle.Center.Y -= Math.Max(distance / 10, 10);
                     success = false;
                     break;
                 }
@@ -456,6 +458,7 @@ namespace solvevo
         private List<Waypoint> FindWallOpenings(Direction wallDirection, Vector2 location, Circle circle, Game1 game)
         {
             List<Waypoint> cruiseLine = new List<Waypoint>();
+            circle.Center = location;
             if (wallDirection == Direction.right || wallDirection == Direction.left)
             {
                 bool blocked = false;

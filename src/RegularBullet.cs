@@ -102,9 +102,9 @@ namespace solvevo
                         //We have a hit, now we need to see if we should replace the intended target
                         bool redirect = false;
 
-                        // This aliases location rather than copying it, so the look-ahead steps
-                        // move the bullet itself.
-                        float[] replaceLocation = location;
+                        // A copy of location, so the look-ahead steps leave the bullet itself in
+                        // place.
+                        float[] replaceLocation = (float[])location.Clone();
                         float newDist = ship;
 
                         // Steps up to 25 frames ahead; if the bullet would come within 30 of the
@@ -139,7 +139,12 @@ namespace solvevo
                         break;
                     }
                     else
+                    {
+                        // A deflected bullet is spent, so it is not rolled for again.
                         game.characterList[i].InputMessage("Deflect");
+                        intersection = true;
+                        break;
+                    }
 
                 }
             }

@@ -72,8 +72,8 @@ namespace solvevo
                         soldiersKilled += 1;
                     }
 
-                    // Removing while counting up skips the entry that shifts into slot i.
-                    soldiers.RemoveAt(i);
+                    // i steps back so the entry that shifts into slot i is not skipped.
+                    soldiers.RemoveAt(i--);
                 }
             }
 

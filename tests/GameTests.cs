@@ -261,6 +261,23 @@ namespace solvevo
                 soldier.rotation = 0;
                 game.RunOneFrame();
                 Assert.Equal(new Vector2(750, 475), Field<List<Vector2>>(soldier, "wayPoints").Last());
+                // Back on the walk sheets, the arm loops all 35 frames again.
+                Step(game, 12);
+                Assert.Same(game.Content.Load<Texture2D>("Basic Soldier\\BSWalkTorso"), soldier.imageTorso);
+                Assert.Equal(35, soldier.totalFramesArm);
+
+                // At a route end with no path to the next point, the walker waits.
+                Vector2 origin = new Vector2(game.world.worldOrigin[0], game.world.worldOrigin[1]);
+                List<Vector2> route = game.world.patrolLocations[0];
+                route.RemoveRange(2, 2);
+                route[0] = origin + new Vector2(2025, 925);
+                route[1] = origin + new Vector2(1125, 1525);
+                walker.location[0] = route[0].X;
+                walker.location[1] = route[0].Y;
+                walker.suspicious = false;
+                Field<List<Vector2>>(walker, "wayPoints").Clear();
+                game.RunOneFrame();
+                Assert.Empty(Field<List<Vector2>>(walker, "wayPoints"));
             }
         }
 
@@ -271,6 +288,21 @@ namespace solvevo
             {
                 bool exiting = false;
                 game.Exiting += (sender, e) => exiting = true;
+
+                // A bullet that reaches the player either hits or is deflected, and either way
+                // is spent.
+                game.movement = Vector2.Zero;
+                bool deflected = false;
+                for (int i = 0; i < 100 && !deflected; i++)
+                {
+                    game.characterList[0].Health = 80;
+                    RegularBullet bullet = new RegularBullet(game, new[] { 790f, 475f }, 0, 0, 20, 1, Vector2.Zero);
+                    bullet.Update(game.world);
+                    Assert.True(bullet.intersected);
+                    deflected = game.characterList[0].Health == 80;
+                }
+                Assert.True(deflected);
+
                 game.characterList[0].Health = 3;
                 HoldGuard(game, 375, 600, s => exiting);
                 Assert.True(game.characterList[0].Health <= 0);

@@ -42,12 +42,31 @@ namespace solvevo
                 List<Vector2> path = game.Pathfinder.PlotCourse(goal, start, game);
                 Assert.True(path.Count > 1);
                 Assert.True(Vector2.Distance(path.Last(), goal) < 10);
-                Vector2 from = start;
-                foreach (Vector2 point in path)
-                {
-                    Assert.False(game.Pathfinder.StraightShot(from, point, new Circle(from, 75), game).success);
-                    from = point;
-                }
+                AssertClear(game, start, path);
+
+                // Past the top end of the inner wall: the wall search starts where the blocked
+                // leg began.
+                start = origin + new Vector2(825, 125);
+                goal = origin + new Vector2(1025, 725);
+                path = game.Pathfinder.PlotCourse(goal, start, game);
+                Assert.True(Vector2.Distance(path.Last(), goal) < 10);
+                AssertClear(game, start, path);
+
+                // Openings that fail leave no legs behind for the next one.
+                start = origin + new Vector2(625, 1125);
+                AssertClear(game, start, game.Pathfinder.PlotCourse(origin + new Vector2(2425, 825), start, game));
+            }
+        }
+
+        /// <summary>
+        /// Each leg of the path, from the start on, is clear of walls and cover.
+        /// </summary>
+        static void AssertClear(Game1 game, Vector2 from, List<Vector2> path)
+        {
+            foreach (Vector2 point in path)
+            {
+                Assert.False(game.Pathfinder.StraightShot(from, point, new Circle(from, 75), game).success);
+                from = point;
             }
         }
 
