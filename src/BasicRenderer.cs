@@ -113,7 +113,7 @@ namespace solvevo
             // are 4 frames per row, so frame 6 is column 2, row 1, and its source rectangle starts
             // at (960,480). An atlas narrower than 480 divides by zero.
             int column = currentFrame % (textureAtlas.Width / widthHeight);
-            int row = (int)((float)currentFrame / (float)(textureAtlas.Width / widthHeight));
+            int row = currentFrame / (textureAtlas.Width / widthHeight);
             return new Rectangle(widthHeight * column, widthHeight * row, widthHeight, widthHeight);
         }
     }

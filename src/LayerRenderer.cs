@@ -322,8 +322,7 @@ namespace solvevo
         }
         /// <summary>
         /// Frames run left to right and then wrap to the next row of 480px tiles. For a 1440-wide
-        /// atlas, frame 4 is at row 1, column 1, which gives the rectangle (480,480,480,480). The
-        /// variable names row and column are swapped relative to what they hold.
+        /// atlas, frame 4 is at row 1, column 1, which gives the rectangle (480,480,480,480).
         /// </summary>
         private Rectangle CreateSourceRectangle(Texture2D textureAtlas, int currentFrame)       //creates animation from 
                                                                                                 //currentframe number for texture
@@ -332,9 +331,9 @@ namespace solvevo
 
             // Any partial tile left over at the atlas's right edge is ignored by the integer
             // division.
-            int row = currentFrame % (textureAtlas.Width / tileSize);
-            int column = (int)((float)(currentFrame) / (float)(textureAtlas.Width / tileSize));
-            return new Rectangle(tileSize * row, tileSize * column, tileSize, tileSize);
+            int column = currentFrame % (textureAtlas.Width / tileSize);
+            int row = currentFrame / (textureAtlas.Width / tileSize);
+            return new Rectangle(tileSize * column, tileSize * row, tileSize, tileSize);
         }
 
 
