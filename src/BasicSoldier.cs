@@ -45,7 +45,7 @@ namespace solvevo
         internal float rotation = 0;
         float goalRotation = 0;
 
-        internal int totalFramesTorso = 35, totalFramesArm = 35, totalFramesLegs = 35, totalFrameGun = 35;
+        internal int totalFramesTorso = 35, totalFramesArm = 35, totalFramesLegs = 35, totalFramesGun = 35;
 
         internal int totalTimesPlayerSighted = 0, playerBeenSpottedFor = 0, timeSincePlayerLastSeen = 0;
 
@@ -219,12 +219,12 @@ namespace solvevo
                     // comparing. For example, -90 degrees becomes 180 - 90 + 180 = 270 degrees.
                     // goalRotation itself is rewritten here, so later code sees it in the 0 to 2pi
                     // form.
-                    float storedRotaton = rotation;
+                    float storedRotation = rotation;
 
-                    if (storedRotaton < 0)
+                    if (storedRotation < 0)
                     {
-                        storedRotaton *= -1;
-                        storedRotaton = MathHelper.ToRadians(180 - MathHelper.ToDegrees(storedRotaton) + 180);
+                        storedRotation *= -1;
+                        storedRotation = MathHelper.ToRadians(180 - MathHelper.ToDegrees(storedRotation) + 180);
                     }
 
                     if (goalRotation < 0)
@@ -233,8 +233,8 @@ namespace solvevo
                         goalRotation = MathHelper.ToRadians(180 - MathHelper.ToDegrees(goalRotation) + 180);
                     }
                     
-                    if (storedRotaton > MathHelper.ToRadians(360))
-                        storedRotaton = MathHelper.ToRadians(storedRotaton - 360);
+                    if (storedRotation > MathHelper.ToRadians(360))
+                        storedRotation = MathHelper.ToRadians(storedRotation - 360);
 
                     if (goalRotation > MathHelper.ToRadians(360))
                         goalRotation = MathHelper.ToRadians(goalRotation - 360);
@@ -271,7 +271,7 @@ namespace solvevo
 
                         if (torsoAction != TorsoAction.aim)
                             torsoAction = TorsoAction.aim;
-                        else if (Math.Abs(goalRotation - storedRotaton) <= MathHelper.ToRadians(15) || Math.Abs(goalRotation - storedRotaton) >= MathHelper.ToRadians(345))
+                        else if (Math.Abs(goalRotation - storedRotation) <= MathHelper.ToRadians(15) || Math.Abs(goalRotation - storedRotation) >= MathHelper.ToRadians(345))
                         {
                             // Fires only once the aim torso has reached its last frame. Accuracy
                             // grows by decreaseRate each frame while aiming, up to bestAccuracy +
@@ -341,14 +341,14 @@ namespace solvevo
                     {
                         bool blocked = false;
 
-                        Rectangle testCollision1 = new Rectangle((int)location[0], (int)location[1] - 25, 300, 50);
-                        Rectangle testCollision2 = new Rectangle((int)location[0] - 300, (int)location[1] - 25, 300, 50);
-                        Rectangle testCollision3 = new Rectangle((int)location[0] - 25, (int)location[1] - 300, 50, 300);
-                        Rectangle testCollision4 = new Rectangle((int)location[0] - 25, (int)location[1], 50, 300);
+                        Rectangle testCollisionRight = new Rectangle((int)location[0], (int)location[1] - 25, 300, 50);
+                        Rectangle testCollisionLeft = new Rectangle((int)location[0] - 300, (int)location[1] - 25, 300, 50);
+                        Rectangle testCollisionUp = new Rectangle((int)location[0] - 25, (int)location[1] - 300, 50, 300);
+                        Rectangle testCollisionDown = new Rectangle((int)location[0] - 25, (int)location[1], 50, 300);
 
                         for (int i = 0; i < mainGame.world.walls.Count(); i++)
                         {
-                            if (testCollision1.Intersects(mainGame.world.walls[i]))
+                            if (testCollisionRight.Intersects(mainGame.world.walls[i]))
                             {
                                 blocked = true; 
                                 break;
@@ -362,7 +362,7 @@ namespace solvevo
 
                         for (int i = 0; i < mainGame.world.walls.Count(); i++)
                         {
-                            if (testCollision2.Intersects(mainGame.world.walls[i]))
+                            if (testCollisionLeft.Intersects(mainGame.world.walls[i]))
                             {
                                 blocked = true; 
                                 break;
@@ -376,7 +376,7 @@ namespace solvevo
 
                         for (int i = 0; i < mainGame.world.walls.Count(); i++)
                         {
-                            if (testCollision3.Intersects(mainGame.world.walls[i]))
+                            if (testCollisionUp.Intersects(mainGame.world.walls[i]))
                             {
                                 blocked = true; 
                                 break;
@@ -390,7 +390,7 @@ namespace solvevo
 
                         for (int i = 0; i < mainGame.world.walls.Count(); i++)
                         {
-                            if (testCollision4.Intersects(mainGame.world.walls[i]))
+                            if (testCollisionDown.Intersects(mainGame.world.walls[i]))
                             {
                                 blocked = true; 
                                 break;
@@ -674,7 +674,7 @@ namespace solvevo
             if (currentFrameLegs >= totalFramesLegs)
                 currentFrameLegs = 0;
 
-            if (currentFrameGun >= totalFrameGun)
+            if (currentFrameGun >= totalFramesGun)
                 currentFrameGun = 0;
             
             // Hit projectiles are removed in place, and i is decremented so the next item is not
@@ -703,12 +703,12 @@ namespace solvevo
 
             float targetRotation = (float)Math.Atan2((float)rotationY, (float)rotationX);
 
-            float storedRotaton = rotation;
+            float storedRotation = rotation;
 
-            if (storedRotaton < 0)
+            if (storedRotation < 0)
             {
-                storedRotaton *= -1;
-                storedRotaton = MathHelper.ToRadians(180 - MathHelper.ToDegrees(storedRotaton) + 180);
+                storedRotation *= -1;
+                storedRotation = MathHelper.ToRadians(180 - MathHelper.ToDegrees(storedRotation) + 180);
             }
 
             if (targetRotation < 0)
@@ -717,13 +717,13 @@ namespace solvevo
                 targetRotation = MathHelper.ToRadians(180 - MathHelper.ToDegrees(targetRotation) + 180);
             }
 
-            if (storedRotaton > MathHelper.ToRadians(360))
-                storedRotaton = MathHelper.ToRadians(storedRotaton - 360);
+            if (storedRotation > MathHelper.ToRadians(360))
+                storedRotation = MathHelper.ToRadians(storedRotation - 360);
 
             if (targetRotation > MathHelper.ToRadians(360))
                 targetRotation = MathHelper.ToRadians(targetRotation - 360);
 
-            if (Math.Abs(targetRotation - storedRotaton) <= MathHelper.ToRadians(peripheral) || Math.Abs(targetRotation - storedRotaton) >= MathHelper.ToRadians(360 - peripheral))
+            if (Math.Abs(targetRotation - storedRotation) <= MathHelper.ToRadians(peripheral) || Math.Abs(targetRotation - storedRotation) >= MathHelper.ToRadians(360 - peripheral))
                 return true;
 
             return false;

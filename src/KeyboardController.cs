@@ -129,12 +129,12 @@ namespace solvevo
             }
             // Adds the key offset to the facing and wraps once past 360. For example, 300 + 90 =
             // 390, which becomes 30. A sum of exactly 360 is kept as is.
-            float change2= rotation + moveTo;
-            if (change2 > 360)
+            float heading= rotation + moveTo;
+            if (heading > 360)
             {
-                change2 -= 360;
+                heading -= 360;
             }
-            return MathHelper.ToRadians(change2);
+            return MathHelper.ToRadians(heading);
             
             
         }

@@ -80,7 +80,7 @@ namespace solvevo
             }
             // Dry run of the whole staircase first; only the last leg's result decides whether it
             // is used unchanged.
-            if (SuccessofFutureAction(steps, location, goal, circle, mainGame))
+            if (SuccessOfFutureAction(steps, location, goal, circle, mainGame))
             {
                 for (int i = 0; i < steps.Count(); i++)
                 {
@@ -176,7 +176,7 @@ namespace solvevo
                             // The new staircase is kept only if its dry run ends clear. Otherwise
                             // the opening waypoint and its legs are taken back out and the next
                             // opening is tried.
-                            if (SuccessofFutureAction(cruise, location, goal, circle, mainGame))
+                            if (SuccessOfFutureAction(cruise, location, goal, circle, mainGame))
                             {
                                 for (int k = 0; k < cruise.Count(); k++)
                                 {
@@ -463,12 +463,12 @@ namespace solvevo
             {
                 bool blocked = false;
                 bool usedCover = false;
-                int reset = 0;
+                int obstacleIndex = 0;
                 int offset = 1;
                 if (wallDirection == Direction.left)
                     offset = -1;
-                // If nothing is hit in 200 steps, reset stays 0, so the first wall's extent is
-                // used below.
+                // If nothing is hit in 200 steps, obstacleIndex stays 0, so the first wall's extent
+                // is used below.
                 for (int i = 0; i < 200; i++)
                 {
                     circle.Center.X += 10 * offset;
@@ -477,7 +477,7 @@ namespace solvevo
                         if (circle.Intersects(game.world.walls[j]))
                         {
                             blocked = true;
-                            reset = j;
+                            obstacleIndex = j;
                             break;
                         }
                     }
@@ -489,7 +489,7 @@ namespace solvevo
                             {
                                 blocked = true;
                                 usedCover = true;
-                                reset = j;
+                                obstacleIndex = j;
                                 break;
                             }
                         }
@@ -500,9 +500,9 @@ namespace solvevo
                 // Only the obstacle's vertical extent matters here. X and Width are placeholders.
                 Rectangle collided;
                 if (usedCover)
-                    collided = new Rectangle(0, game.world.cover[reset].Y, 1, game.world.cover[reset].Height);
+                    collided = new Rectangle(0, game.world.cover[obstacleIndex].Y, 1, game.world.cover[obstacleIndex].Height);
                 else
-                    collided = new Rectangle(0, game.world.walls[reset].Y, 1, game.world.walls[reset].Height);
+                    collided = new Rectangle(0, game.world.walls[obstacleIndex].Y, 1, game.world.walls[obstacleIndex].Height);
                 // Distances to just past the obstacle's top and bottom edges, with a 90-unit
                 // margin. The circle radius is 75, so the margin lets it clear the corner.
                 float closestSpaceUp = (circle.Center.Y - collided.Y) + 90;
@@ -521,7 +521,7 @@ namespace solvevo
                         {
                             // The obstacle that was hit is ignored, because the probe slides along
                             // it. Any other wall stops the probe.
-                            if((!usedCover && j != reset && circle.Intersects(game.world.walls[j])) || (usedCover && circle.Intersects(game.world.walls[j])))
+                            if((!usedCover && j != obstacleIndex && circle.Intersects(game.world.walls[j])) || (usedCover && circle.Intersects(game.world.walls[j])))
                             {                            
                                 // The first extra wall met earns one retreat of 50 units back
                                 // along the approach axis. A second one ends this side.
@@ -541,7 +541,7 @@ namespace solvevo
                             break;
                         for (int j = 0; j < game.world.cover.Count(); j++)
                         {
-                            if((usedCover && j != reset && circle.Intersects(game.world.cover[j])) || (circle.Intersects(game.world.cover[j]) && !usedCover))
+                            if((usedCover && j != obstacleIndex && circle.Intersects(game.world.cover[j])) || (circle.Intersects(game.world.cover[j]) && !usedCover))
                             {
                                 blockedUp = true;
                                 break;
@@ -565,7 +565,7 @@ namespace solvevo
                         circle.Center.Y += closestSpaceDown / 20;
                         for (int j = 0; j < game.world.walls.Count(); j++)
                         {
-                            if ((!usedCover && j != reset && circle.Intersects(game.world.walls[j])) || (usedCover && circle.Intersects(game.world.walls[j])))
+                            if ((!usedCover && j != obstacleIndex && circle.Intersects(game.world.walls[j])) || (usedCover && circle.Intersects(game.world.walls[j])))
                             {
                                 if (firstCheck)
                                 {
@@ -583,7 +583,7 @@ namespace solvevo
                             break;
                         for (int j = 0; j < game.world.cover.Count(); j++)
                         {
-                            if ((usedCover && j != reset && circle.Intersects(game.world.cover[j])) || (!usedCover && circle.Intersects(game.world.cover[j])))
+                            if ((usedCover && j != obstacleIndex && circle.Intersects(game.world.cover[j])) || (!usedCover && circle.Intersects(game.world.cover[j])))
                             {
                                 blockedDown = true;
                                 break;
@@ -602,7 +602,7 @@ namespace solvevo
             {
                 bool blocked = false;
                 bool usedCover = false;
-                int reset = 0;
+                int obstacleIndex = 0;
                 int offset = 1;
                 if (wallDirection == Direction.up)
                     offset = -1;
@@ -614,7 +614,7 @@ namespace solvevo
                         if (circle.Intersects(game.world.walls[j]))
                         {
                             blocked = true;
-                            reset = j;
+                            obstacleIndex = j;
                             break;
                         }
                     }
@@ -626,7 +626,7 @@ namespace solvevo
                             {
                                 blocked = true;
                                 usedCover = true;
-                                reset = j;
+                                obstacleIndex = j;
                                 break;
                             }
                         }
@@ -638,9 +638,9 @@ namespace solvevo
                 // Mirror of the horizontal case. Only X and Width of the obstacle are used. This
                 // side has no 50-unit retreat.
                 if (usedCover)
-                    collided = new Rectangle(game.world.cover[reset].X, 1, game.world.cover[reset].Width, 1);
+                    collided = new Rectangle(game.world.cover[obstacleIndex].X, 1, game.world.cover[obstacleIndex].Width, 1);
                 else
-                    collided = new Rectangle(game.world.walls[reset].X, 1, game.world.walls[reset].Width, 1);
+                    collided = new Rectangle(game.world.walls[obstacleIndex].X, 1, game.world.walls[obstacleIndex].Width, 1);
                 float closestSpaceLeft = (circle.Center.X - collided.X) + 90;
                 float closestSpaceRight = (collided.X + collided.Width - circle.Center.X) + 90;
                 Vector2 originalLocation = circle.Center;
@@ -653,7 +653,7 @@ namespace solvevo
                         circle.Center.X -= closestSpaceLeft / 20;
                         for (int j = 0; j < game.world.walls.Count(); j++)
                         {
-                            if ((!usedCover && j != reset && circle.Intersects(game.world.walls[j])) || (usedCover && circle.Intersects(game.world.walls[j])))
+                            if ((!usedCover && j != obstacleIndex && circle.Intersects(game.world.walls[j])) || (usedCover && circle.Intersects(game.world.walls[j])))
                             {
                                 blockedLeft = true;
                                 break;
@@ -663,7 +663,7 @@ namespace solvevo
                             break;
                         for (int j = 0; j < game.world.cover.Count(); j++)
                         {
-                            if ((usedCover && j != reset && circle.Intersects(game.world.cover[j])) || (circle.Intersects(game.world.cover[j]) && !usedCover))
+                            if ((usedCover && j != obstacleIndex && circle.Intersects(game.world.cover[j])) || (circle.Intersects(game.world.cover[j]) && !usedCover))
                             {
                                 blockedLeft = true;
                                 break;
@@ -683,7 +683,7 @@ namespace solvevo
                         circle.Center.X += closestSpaceRight / 20;
                         for (int j = 0; j < game.world.walls.Count(); j++)
                         {
-                            if ((!usedCover && j != reset && circle.Intersects(game.world.walls[j])) || (usedCover && circle.Intersects(game.world.walls[j])))
+                            if ((!usedCover && j != obstacleIndex && circle.Intersects(game.world.walls[j])) || (usedCover && circle.Intersects(game.world.walls[j])))
                             {
                                 blockedRight = true;
                                 break;
@@ -693,7 +693,7 @@ namespace solvevo
                             break;
                         for (int j = 0; j < game.world.cover.Count(); j++)
                         {
-                            if ((usedCover && j != reset && circle.Intersects(game.world.cover[j])) || (!usedCover && circle.Intersects(game.world.cover[j])))
+                            if ((usedCover && j != obstacleIndex && circle.Intersects(game.world.cover[j])) || (!usedCover && circle.Intersects(game.world.cover[j])))
                             {
                                 blockedRight = true;
                                 break;
@@ -715,7 +715,7 @@ namespace solvevo
         /// Simulates the legs in order and reports only whether the final leg ran its full length.
         /// Earlier blocked legs still feed their stopping point forward. steps must not be empty.
         /// </summary>
-        private bool SuccessofFutureAction(List<Direction> steps, Vector2 location, Vector2 goal, Circle circle, Game1 game)
+        private bool SuccessOfFutureAction(List<Direction> steps, Vector2 location, Vector2 goal, Circle circle, Game1 game)
         {
             List<Waypoint> foundPath = new List<Waypoint>();
             bool succeeds = true;

@@ -63,13 +63,13 @@ namespace solvevo
             
             for (int i = 0; i < game.characterList.Count(); i++)
             {
-                float ship;
+                float distance;
                 if (game.characterList[i].Alive)
-                    ship = Vector2.Distance(new Vector2(location[0], location[1]), new Vector2(game.characterList[i].CharacterLocation[0], game.characterList[i].CharacterLocation[1]));
+                    distance = Vector2.Distance(new Vector2(location[0], location[1]), new Vector2(game.characterList[i].CharacterLocation[0], game.characterList[i].CharacterLocation[1]));
                 else
-                    ship = 100;
+                    distance = 100;
 
-                if (ship <= 50)
+                if (distance <= 50)
                 {
                     List<PassiveAbilities> passives = game.characterList[i].passiveAbilities;
                     PassiveAbilities passive = PassiveAbilities.none;
@@ -105,7 +105,7 @@ namespace solvevo
                         // A copy of location, so the look-ahead steps leave the bullet itself in
                         // place.
                         float[] replaceLocation = (float[])location.Clone();
-                        float newDist = ship;
+                        float newDist = distance;
 
                         // Steps up to 25 frames ahead; if the bullet would come within 30 of the
                         // centre before moving away, the hit counts as direct.
@@ -116,7 +116,7 @@ namespace solvevo
 
                             newDist = Vector2.Distance(new Vector2(replaceLocation[0], replaceLocation[1]), new Vector2(game.characterList[i].CharacterLocation[0], game.characterList[i].CharacterLocation[1]));
 
-                            if (newDist > ship)
+                            if (newDist > distance)
                                 break;
                             
 
