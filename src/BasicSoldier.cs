@@ -701,7 +701,7 @@ namespace solvevo
             float rotationX = location[0] - targetLocation.X;
             float rotationY = location[1] - targetLocation.Y;
 
-            float targetRotation = (float)Math.Atan2((float)rotationY, (float)rotationX);
+            float targetRotation = (float)Math.Atan2(rotationY, rotationX);
 
             float storedRotation = rotation;
 
@@ -773,8 +773,7 @@ namespace solvevo
         {
             get 
             {
-                List<PassiveAbilities> temp = new List<PassiveAbilities>();
-                return temp;
+                return new List<PassiveAbilities>();
             }
         }
 

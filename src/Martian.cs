@@ -72,25 +72,24 @@ namespace solvevo
             // Every sheet that Update later switches to is loaded here once. ContentManager caches
             // by asset name, so later Load calls return this same instance without reading from
             // disk mid-game.
-            Texture2D test;
-            test = game.Content.Load<Texture2D>("Martian\\MToRunTorso");
-            test = game.Content.Load<Texture2D>("Martian\\MToRunArm");
-            test = game.Content.Load<Texture2D>("Martian\\MToRunHead");
-            test = game.Content.Load<Texture2D>("Martian\\MToRunLegs");
-            test = game.Content.Load<Texture2D>("Martian\\MRunTorso");
-            test = game.Content.Load<Texture2D>("Martian\\MRunArm");
-            test = game.Content.Load<Texture2D>("Martian\\MRunHead");
-            test = game.Content.Load<Texture2D>("Martian\\MRunLegs");
-            test = game.Content.Load<Texture2D>("Martian\\MAimTorso");
-            test = game.Content.Load<Texture2D>("Martian\\MAimArm");
-            test = game.Content.Load<Texture2D>("Martian\\MDeflectArmFromStatic");
-            test = game.Content.Load<Texture2D>("Martian\\MDeflectArmFromAim");
-            test = game.Content.Load<Texture2D>("Martian\\MAirBlastArmFromStatic"); 
-            test = game.Content.Load<Texture2D>("Martian\\MAirBlastArmFromAim");
-            test = game.Content.Load<Texture2D>(guns[0].folder + "\\ToRun");
-            test = game.Content.Load<Texture2D>(guns[1].folder + "\\ToRun");
-            test = game.Content.Load<Texture2D>(guns[0].folder + "\\Run");
-            test = game.Content.Load<Texture2D>(guns[1].folder + "\\Run");
+            game.Content.Load<Texture2D>("Martian\\MToRunTorso");
+            game.Content.Load<Texture2D>("Martian\\MToRunArm");
+            game.Content.Load<Texture2D>("Martian\\MToRunHead");
+            game.Content.Load<Texture2D>("Martian\\MToRunLegs");
+            game.Content.Load<Texture2D>("Martian\\MRunTorso");
+            game.Content.Load<Texture2D>("Martian\\MRunArm");
+            game.Content.Load<Texture2D>("Martian\\MRunHead");
+            game.Content.Load<Texture2D>("Martian\\MRunLegs");
+            game.Content.Load<Texture2D>("Martian\\MAimTorso");
+            game.Content.Load<Texture2D>("Martian\\MAimArm");
+            game.Content.Load<Texture2D>("Martian\\MDeflectArmFromStatic");
+            game.Content.Load<Texture2D>("Martian\\MDeflectArmFromAim");
+            game.Content.Load<Texture2D>("Martian\\MAirBlastArmFromStatic"); 
+            game.Content.Load<Texture2D>("Martian\\MAirBlastArmFromAim");
+            game.Content.Load<Texture2D>(guns[0].folder + "\\ToRun");
+            game.Content.Load<Texture2D>(guns[1].folder + "\\ToRun");
+            game.Content.Load<Texture2D>(guns[0].folder + "\\Run");
+            game.Content.Load<Texture2D>(guns[1].folder + "\\Run");
 
             imageTorso = game.Content.Load<Texture2D>("Martian\\MWalkTorso");
             imageLegs = game.Content.Load<Texture2D>("Martian\\MWalkLegs");
@@ -99,11 +98,11 @@ namespace solvevo
             imageGun = game.Content.Load<Texture2D>(guns[gunSelected].folder + "\\Walk");
 
             // Shifts the world origin so the character starts at the screen centre. With an origin
-            // of 0 and a 1280 wide back buffer, the origin becomes -(2575 - 640) = -1935.
+            // of 0 and a 1500 wide back buffer, the origin becomes -(2575 - 750) = -1825.
             game.world.worldOrigin[0] = game.world.worldOrigin[0] - (location[0] - game.graphics.PreferredBackBufferWidth / 2);
             game.world.worldOrigin[1] = game.world.worldOrigin[1] - (location[1] - game.graphics.PreferredBackBufferHeight / 2);
-            // From here on, location is in screen space. In the example above it becomes -1935 +
-            // 2575 = 640, the screen centre.
+            // From here on, location is in screen space. In the example above it becomes -1825 +
+            // 2575 = 750, the screen centre.
             location[0] = game.world.worldOrigin[0] + location[0];
             location[1] = game.world.worldOrigin[1] + location[1];
             // The default layer order. The gun-swap code rearranges this list and restores it.
@@ -409,7 +408,7 @@ namespace solvevo
                 // Body must walk normally
                 if ((torsoAction == TorsoAction.none && legsAction == LegsAction.still && imageTorso != game.Content.Load<Texture2D>("Martian\\MAimTorso")) ||
                     (torsoAction == TorsoAction.none && legsAction == LegsAction.still && imageTorso == game.Content.Load<Texture2D>("Martian\\MAimTorso") && currentFrameTorso > 0) ||
-                    (torsoAction == TorsoAction.aim && legsAction == LegsAction.still && imageTorso != game.Content.Load<Texture2D>("Martian\\MwalkTorso") && imageTorso != game.Content.Load<Texture2D>("Martian\\MAimTorso")) ||
+                    (torsoAction == TorsoAction.aim && legsAction == LegsAction.still && imageTorso != game.Content.Load<Texture2D>("Martian\\MWalkTorso") && imageTorso != game.Content.Load<Texture2D>("Martian\\MAimTorso")) ||
                     (legsAction != LegsAction.still && Math.Abs(game.movement.X) + Math.Abs(game.movement.Y) < 0.8f))
                 {
                     if (imageTorso == game.Content.Load<Texture2D>("Martian\\MWalkTorso"))

@@ -770,9 +770,9 @@ namespace solvevo
             // is over 180° with current larger. For example, from 350° to 10° the heading
             // increases through 360.
             if ((Math.Abs(MathHelper.ToDegrees(currentRotation) - MathHelper.ToDegrees(rotationGoal)) < 180 && currentRotation < rotationGoal) || (Math.Abs(MathHelper.ToDegrees(currentRotation) - MathHelper.ToDegrees(rotationGoal)) > 180 && currentRotation > rotationGoal))
-                return currentRotation += distanceBetween;
+                return currentRotation + distanceBetween;
             else
-                return currentRotation -= distanceBetween;
+                return currentRotation - distanceBetween;
         }
     }
 }

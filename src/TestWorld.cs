@@ -156,8 +156,8 @@ namespace solvevo
         /// </summary>
         public void Update(Vector2 movement)
         {
-            ((IWorld)this).worldOrigin[0] -= movement.X;
-            ((IWorld)this).worldOrigin[1] -= movement.Y;
+            worldOrigin[0] -= movement.X;
+            worldOrigin[1] -= movement.Y;
         }
 
         /// <summary>
