@@ -23,14 +23,14 @@ namespace solvevo
         int Damage;
         bool intersection = false;
 
-        internal RegularBullet(Game1 Game, float[] Locations, float Rotation, float Accuracy, float Speed, int bulletDamage, Vector2 origin) 
+        internal RegularBullet(Game1 Game, float[] Location, float Rotation, float Accuracy, float Speed, int bulletDamage, Vector2 origin) 
         {
             game = Game;
 
             // Shifts the spawn point by the gun origin rotated to the firing angle, so the bullet
             // starts at the muzzle.
-            location[0] = Locations[0] - Vector2.Transform(origin, Matrix.CreateRotationZ(Rotation)).X;
-            location[1] = Locations[1] - Vector2.Transform(origin, Matrix.CreateRotationZ(Rotation)).Y;
+            location[0] = Location[0] - Vector2.Transform(origin, Matrix.CreateRotationZ(Rotation)).X;
+            location[1] = Location[1] - Vector2.Transform(origin, Matrix.CreateRotationZ(Rotation)).Y;
 
             Random rand = new Random();
             // Random.Next throws if Accuracy is negative; an Accuracy below 1 always gives 0.
